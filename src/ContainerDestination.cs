@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ContainerDestination : MonoBehaviour
+{
+    public static int count;
+}

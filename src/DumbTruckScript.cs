@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DumbTruckScript : MonoBehaviour
+{
+    public static int count;
+}

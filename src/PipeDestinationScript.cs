@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PipeDestinationScript : MonoBehaviour
+{
+    public static int count;
+}
