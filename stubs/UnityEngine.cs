@@ -54,9 +54,15 @@ namespace UnityEngine
             invokes.Add((target, method, clock + time));
         }
 
+        // The components of type T on active objects, in scene order.
+        internal static IEnumerable<T> Active<T>()
+        {
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>();
+        }
+
         static List<MonoBehaviour> Scripts()
         {
-            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+            return Active<MonoBehaviour>().ToList();
         }
 
         // Calls a script's message by name, private too; an exception is logged and the game goes on.
@@ -79,7 +85,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : class
         {
-            return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            return Engine.Active<T>().FirstOrDefault();
         }
 
         public static void DontDestroyOnLoad(Object target)
