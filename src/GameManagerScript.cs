@@ -286,6 +286,10 @@ public class GameManagerScript : MonoBehaviour
 
     public void Resume()
     {
+        if (lvl == 6)
+        {
+            cf2Rig.SetActive(true);
+        }
         Time.timeScale = 1f;
 
         PausePanel.gameObject.SetActive(false);
@@ -344,6 +348,10 @@ public class GameManagerScript : MonoBehaviour
         Timer.FindObjectOfType<Timer>().minutes = 1;
         Timer.FindObjectOfType<Timer>().seconds = 2;
         GameOver.SetActive(false);
+        if (lvl == 6)
+        {
+            cf2Rig.SetActive(true);
+        }
         Time.timeScale = 0.9999f;
     }
 

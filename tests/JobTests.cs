@@ -159,6 +159,7 @@ public class JobTests
         Then("tap Resume");
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Game.PausePanel.activeSelf);
+        Assert.True(Game.cf2Rig.activeSelf);
     }
 
     [Fact]
@@ -229,10 +230,11 @@ public class JobTests
     [InlineData("tap giveReward x")]
     public void RewardAfterGameOverGivesOneMinuteTwoAndRunsTimeAgain(string reward)
     {
-        Play("play 1", "tap ShowRewardedVideoAds", "wait 125.1", reward);
+        Play("play 6", "tap ShowRewardedVideoAds", "wait 150.1", reward);
         Assert.Equal(new[] { "showRewardVedioAD", "showInsertAD" }, AndroidJavaObject.calls);
         Assert.Equal((1f, 2f), (Clock.minutes, Clock.seconds));
         Assert.False(Game.GameOver.activeSelf);
+        Assert.True(Game.cf2Rig.activeSelf);
         Assert.Equal("Great, you have been rewarded with extra time", Game.ResultText.text);
         Assert.True(Game.ResultText.gameObject.activeSelf);
         Then("wait 2.1");
