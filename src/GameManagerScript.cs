@@ -17,7 +17,7 @@ public class GameManagerScript : MonoBehaviour
     public Button gearDown;
     public Image gearBox;
     public RCCCarCamera rccCamera;
-    int n, i;
+    int unlockedLevel, playedLevel;
     bool soundMute;
     bool once = false, cameraCount = true;
 
@@ -88,9 +88,8 @@ public class GameManagerScript : MonoBehaviour
 
         Instance = this;
 
-        // n is the furthest unlocked level, i the level being played; both default to 1.
-        n = PlayerPrefs.GetInt("jeepLevelCompleted", 1);
-        i = PlayerPrefs.GetInt("Level", 1);
+        unlockedLevel = PlayerPrefs.GetInt("jeepLevelCompleted", 1);
+        playedLevel = PlayerPrefs.GetInt("Level", 1);
 
         // A stored volume at or below 0.01 counts as muted.
         if (PlayerPrefs.GetFloat("Volume", 0.5f) <= 0.01f)
@@ -186,11 +185,11 @@ public class GameManagerScript : MonoBehaviour
     {
         cf2Rig.SetActive(false);
         Time.timeScale = 0f;
-        // Unlocks the next level only when playing the furthest one, e.g. n 3 and i 3 saves 4. i
-        // is incremented too, so once stops a second call from saving 5.
-        if (n <= i && !once)
+        // Unlocks the next level only when playing the furthest one, e.g. unlocked 3 and played 3
+        // saves 4. playedLevel is incremented too, so once stops a second call from saving 5.
+        if (unlockedLevel <= playedLevel && !once)
         {
-            PlayerPrefs.SetInt("jeepLevelCompleted", i += 1);
+            PlayerPrefs.SetInt("jeepLevelCompleted", playedLevel += 1);
             once = true;
         }
         LevelComplete.gameObject.SetActive(true);
