@@ -59,7 +59,7 @@ public class GameManagerScript : MonoBehaviour
 
         // Unsubscribed in OnDestroy, because the bridge outlives this scene and would otherwise
         // call a destroyed manager after a reload.
-        AndrToJava.Instance.OnAdRewarded += HandleShowResult; ;
+        AndrToJava.Instance.OnAdRewarded += HandleShowResult;
 
         lvl = PlayerPrefs.GetInt("Level", 1);
 
@@ -271,14 +271,14 @@ public class GameManagerScript : MonoBehaviour
         // press goes far.
         if (cameraCount)
         {
-            rccCamera.GetComponent<RCCCarCamera>().distance = 15;
-            rccCamera.GetComponent<RCCCarCamera>().height = 8;
+            rccCamera.distance = 15;
+            rccCamera.height = 8;
             cameraCount = false;
         }
         else
         {
-            rccCamera.GetComponent<RCCCarCamera>().distance = 7;
-            rccCamera.GetComponent<RCCCarCamera>().height = 4;
+            rccCamera.distance = 7;
+            rccCamera.height = 4;
             cameraCount = true;
         }
     }
@@ -301,13 +301,13 @@ public class GameManagerScript : MonoBehaviour
 
     public void GearUp()
     {
-        RCCCarControllerV2.Instance.GetComponent<RCCCarControllerV2>().GearUp();
+        RCCCarControllerV2.Instance.GearUp();
         
     }
 
     public void GearDown()
     {
-        RCCCarControllerV2.Instance.GetComponent<RCCCarControllerV2>().GearDown();
+        RCCCarControllerV2.Instance.GearDown();
     }
 
     public void RequestRewardBasedVideo()

@@ -138,20 +138,20 @@ public class LevelManager : MonoBehaviour
         // value leaves the controller's current settings unchanged.
         if (PlayerPrefs.GetString("Controls") == "Arrows")
         {
-            RCCCarControllerV2.Instance.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = false;
-            RCCCarControllerV2.Instance.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = false;
+            RCCCarControllerV2.Instance.steeringWheelControl = false;
+            RCCCarControllerV2.Instance.useAccelerometerForSteer = false;
         }
         else if (PlayerPrefs.GetString("Controls") == "Steering")
         {
-            RCCCarControllerV2.Instance.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = true;
-            RCCCarControllerV2.Instance.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = false;
+            RCCCarControllerV2.Instance.steeringWheelControl = true;
+            RCCCarControllerV2.Instance.useAccelerometerForSteer = false;
 
 
         }
         else if (PlayerPrefs.GetString("Controls") == "Tilt")
         {
-            RCCCarControllerV2.Instance.gameObject.GetComponent<RCCCarControllerV2>().steeringWheelControl = false;
-            RCCCarControllerV2.Instance.gameObject.GetComponent<RCCCarControllerV2>().useAccelerometerForSteer = true;
+            RCCCarControllerV2.Instance.steeringWheelControl = false;
+            RCCCarControllerV2.Instance.useAccelerometerForSteer = true;
 
         }
 
