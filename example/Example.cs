@@ -62,13 +62,13 @@ public static class Example
         }
     }
 
-    // As a button's On Click: the public method of that name on a script of the scene or the bridge.
+    // As a button's On Click: the public method of that name on a game script of the scene or the bridge.
     static void Tap(string method, object[] args)
     {
         foreach (var script in Engine.objects.SelectMany(o => o.components).OfType<MonoBehaviour>())
         {
             var found = script.GetType().GetMethod(method, args.Select(a => typeof(string)).ToArray());
-            if (found != null && found.DeclaringType == script.GetType())
+            if (found != null && found.DeclaringType == script.GetType() && script.GetType().Assembly == typeof(GameManagerScript).Assembly)
             {
                 found.Invoke(script, args);
                 return;

@@ -144,7 +144,7 @@ public class JobTests
     [Fact]
     public void GearButtonsMoveTheGearShownInTheGearBox()
     {
-        Play("gearbox Manual", "play 1", "tap GearUp", "tap GearUp", "tap GearDown", "wait 0.1");
+        Play("gearbox Manual", "play 3", "tap GearUp", "tap GearUp", "tap GearDown", "wait 0.1");
         Assert.Equal("1", Game.gearBox.transform.GetChild(1).GetComponent<Text>().text);
     }
 
